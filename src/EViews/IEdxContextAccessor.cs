@@ -1,0 +1,8 @@
+using GARRALIN.DataInsight.Database.Edx.Contracts;
+namespace Magellan.EViews {
+
+	public interface IEdxContextAccessor {
+		void SetMnemonicPreference(MnemonicPreference mnemonicPreference);
+		MnemonicPreference GetMnemonicPreference();
+	}
+}

@@ -1,0 +1,11 @@
+using LANBEFEN.Persistence.Navigation;
+using Magellan.Proxy;
+
+
+namespace Magellan.Cache
+{
+	public interface ICachedClassificationRetriever
+	{
+		Classification DownloadClassification(Navigation.ClassificationName classificationId);
+	}
+}

@@ -1,0 +1,11 @@
+namespace Magellan.MagellanSession
+{
+	public enum SubscriptionType { Both, 
+		Dri, 
+		Belrobex }
+
+	public interface ISession
+	{
+		SubscriptionType SubscriptionType { get; }
+	}
+}

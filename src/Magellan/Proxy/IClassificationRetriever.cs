@@ -1,0 +1,10 @@
+using LANBEFEN.Persistence.Navigation;
+
+
+namespace Magellan.Proxy
+{
+	public interface IClassificationRetriever
+	{
+		Classification DownloadClassification(Navigation.ClassificationName classificationId);
+	}
+}

@@ -1,0 +1,10 @@
+using LANBEFEN.Persistence.Search;
+using Models;
+
+namespace Magellan.Searching
+{
+	public interface IResultsModelFactory
+	{
+		IResultsModel Create(SearchIndex magellanSearchResult);
+	}
+}

@@ -1,0 +1,10 @@
+using Models.Timeseries;
+
+namespace Magellan.Timeseries
+{
+	public interface ITimeseriesModelFactory
+	{
+		ITimeseriesModel BuildFromObj(object timeseries);
+		ITimeseriesModel Build(LANBEFEN.Timeseries.Timeseries timeseries);
+	}
+}

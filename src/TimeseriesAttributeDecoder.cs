@@ -1,0 +1,6 @@
+namespace Magellan.Timeseries.AttributesDecode
+{
+    public class TimeseriesAttributeDecoder : ITimeseriesAttributeDecoder
+    {
+    }
+}
