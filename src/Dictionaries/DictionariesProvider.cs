@@ -2,7 +2,7 @@ using System;
 using System.Collections;
 using System.Linq;
 using LANBEFEN.Application;
-using LANBEFEN.Application.UserProfile;
+using static LANBEFEN.Application.UserProfile;
 using LANBEFEN.BaseClasses;
 using LANBEFEN.Persistence.Navigation;
 using log4net;

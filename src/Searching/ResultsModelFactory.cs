@@ -3,7 +3,7 @@ using LANBEFEN.Persistence.Search;
 using Magellan.Timeseries;
 using LANBEFEN.Timeseries;
 using Models;
-using Microsoft.Practices.Unity;
+using Unity;
 using Models.Timeseries;
 
 namespace Magellan.Searching

@@ -1,14 +1,14 @@
 namespace Magellan.Timeseries.AttributesDecode
 {
     using System;
-    using DRIWEFA.Exceptions;
-    using DRIWEFA.Persistence;
-    using DRIWEFA.Persistence.Navigation;
-    using DRIWEFA.Timeseries;
-    using IHS.DataInsight.Database.Edx.Contracts;
+    using LANBEFEN.Exceptions;
+    using LANBEFEN.Persistence;
+    using LANBEFEN.Persistence.Navigation;
+    using LANBEFEN.Timeseries;
+    using GARRALIN.DataInsight.Database.Edx.Contracts;
     using Magellan.Dictionaries;
     using Magellan.MagellanSession;
-    using Microsoft.Practices.Unity;
+    using Unity;
     
     
     public class TimeseriesNameBuilder : ITimeseriesNameBuilder

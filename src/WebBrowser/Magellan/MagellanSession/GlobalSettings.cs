@@ -2,8 +2,8 @@ namespace Magellan.MagellanSession
 {
     using System.Collections;
     using System.Collections.Generic;
-    using DRIWEFA.Application.UserProfile;
-    using DRIWEFA.BaseClasses;
+    using static LANBEFEN.Application.UserProfile;
+    using LANBEFEN.BaseClasses;
     using Magellan.Proxy;
 
     /// <summary>

@@ -2,7 +2,7 @@ namespace Magellan.Sorting
 {
     using System;
     using System.Collections;
-    using DRIWEFA.Persistence.Navigation;
+    using LANBEFEN.Persistence.Navigation;
     using Magellan.Proxy;
 
 
