@@ -49,6 +49,7 @@ namespace Magellan
             _container.RegisterType<IServiceGARRALINDatabaseEdx, EdxInteractionServiceProxy>();
          
             _container.RegisterType<ITimeSeriesToEViewsConverter, TimeSeriesToEViewsConverter>();
+            _container.RegisterType<ITimeSeriesToEViewsExporter, TimeSeriesToEViewsExporter>();
 
             _container.RegisterType<IConverter, Converter>(new ContainerControlledLifetimeManager());
 

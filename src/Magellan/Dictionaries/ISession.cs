@@ -2,6 +2,7 @@ namespace Magellan.MagellanSession
 {
 	public enum SubscriptionType { Both, 
 		Dri, 
+		Unknown,
 		Belrobex }
 
 	public interface ISession

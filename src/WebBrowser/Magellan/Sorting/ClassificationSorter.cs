@@ -78,6 +78,16 @@ namespace Magellan.Sorting
             }
         }
 
+        private class ByCategoryOrderCategoryThenAlpabetically : IComparer
+        {
+            public int Compare(Object object1, Object object2)
+            {
+                int result = new ByCategoryOrder().Compare(object1, object2);
+
+                return result != 0 ? result : String.Compare(((INode)object1).Name, ((INode)object2).Name, StringComparison.CurrentCulture);
+            }
+        }
+
         /// <summary>
         /// Sorts frequency list items by their numeric ID, highest first.
         /// </summary>

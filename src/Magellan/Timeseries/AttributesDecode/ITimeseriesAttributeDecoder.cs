@@ -1,0 +1,6 @@
+namespace Magellan.Timeseries.AttributesDecode
+{
+
+	public interface ITimeseriesAttributeDecoder {
+	}
+}
