@@ -52,7 +52,7 @@ namespace LANBEFEN.Persistence.Navigation
         public Hashtable HDictionaryByName => _byName ?? (_byName = Index(node => node.Name));
         public Hashtable HDictionaryByDS2KCode => _byDS2KCode ?? (_byDS2KCode = Index(node => node.DS2KCode));
 
-        public virtual IEnumerable<INode> Nodes() => Enumerable.Empty<INode>();
+        internal virtual IEnumerable<INode> Nodes() => Enumerable.Empty<INode>();
 
         private Hashtable Index(Func<INode, string> key)
         {
@@ -107,7 +107,7 @@ namespace LANBEFEN.Persistence.Navigation
     {
         public ArrayList children;
 
-        public IEnumerable<INode> Descendants() =>
+        internal IEnumerable<INode> Descendants() =>
             new INode[] { this }.Concat((children ?? new ArrayList()).Cast<ClassificationNode>().SelectMany(c => c.Descendants()));
     }
 
@@ -123,7 +123,7 @@ namespace LANBEFEN.Persistence.Navigation
 
         public ClassificationTree Clone() => (ClassificationTree)XmlSerializable.Copy(this);
 
-        public override IEnumerable<INode> Nodes() => root.Descendants();
+        internal override IEnumerable<INode> Nodes() => root.Descendants();
     }
 
     [Serializable]
@@ -134,7 +134,7 @@ namespace LANBEFEN.Persistence.Navigation
 
         public ClassificationList Clone() => (ClassificationList)XmlSerializable.Copy(this);
 
-        public override IEnumerable<INode> Nodes() => list.Cast<INode>();
+        internal override IEnumerable<INode> Nodes() => list.Cast<INode>();
     }
 
     /// <summary>The frequency list as the user sees it: virtual codes, a higher one for a higher frequency.</summary>
@@ -341,7 +341,6 @@ namespace LANBEFEN.Application
     public class Dictionary
     {
         public string name;
-        public Hashtable entries = new Hashtable();
     }
 }
 
@@ -384,7 +383,7 @@ namespace LANBEFEN.BaseClasses.DIClient
             }
         }
 
-        public static byte[] Compress(object body)
+        internal static byte[] Compress(object body)
         {
             var buffer = new MemoryStream();
             using (var zip = new GZipStream(buffer, CompressionMode.Compress))
@@ -394,7 +393,7 @@ namespace LANBEFEN.BaseClasses.DIClient
             return buffer.ToArray();
         }
 
-        public static object Copy(object body) => DecompressBody(new MemoryStream(Compress(body))).Body;
+        internal static object Copy(object body) => DecompressBody(new MemoryStream(Compress(body))).Body;
     }
 
     public class BinaryFileResponse

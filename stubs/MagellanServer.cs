@@ -49,12 +49,7 @@ namespace LANBEFEN.BaseClasses.DIClient
                         _settings.dbSeasonalAdjustmentDictionary.Add(new IntStringPair { Key = int.Parse(f[1]), Value = f[2] });
                         break;
                     case "dictionary":
-                        var dictionary = new Dictionary { name = f[1] };
-                        foreach (var entry in Pairs(f[2], '='))
-                        {
-                            dictionary.entries[entry[0]] = entry[1];
-                        }
-                        _dictionaries.dictionaries.Add(dictionary);
+                        _dictionaries.dictionaries.Add(new Dictionary { name = f[1] });
                         break;
                     case "classification":
                         var classification = f[2] == "tree" ? new ClassificationTree() : (Classification)new ClassificationList { name = f[4] };
@@ -99,7 +94,6 @@ namespace LANBEFEN.BaseClasses.DIClient
             {
                 result.list.Add(new RankedTimeseriesId { id = record.Id });
             }
-            result.count = result.list.Count;
             return result;
         }
 
