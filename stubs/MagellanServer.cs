@@ -259,8 +259,8 @@ namespace LANBEFEN.BaseClasses.DIClient
             timeseries.metadata.identifier = new TimeseriesIdentifier
             {
                 id = record.Id,
-                dri = new MnemonicIdentifier { mnemonic = record.Fields[2] },
-                wefa = new MnemonicIdentifier { mnemonic = record.Fields[3] },
+                dri = record.Fields[2] == string.Empty ? null : new MnemonicIdentifier { mnemonic = record.Fields[2] },
+                wefa = record.Fields[3] == string.Empty ? null : new MnemonicIdentifier { mnemonic = record.Fields[3] },
                 gii = new GlobalInsightIdentifier { Mnemonic = record.Fields[4] },
                 typeId = record.Fields[5]
             };

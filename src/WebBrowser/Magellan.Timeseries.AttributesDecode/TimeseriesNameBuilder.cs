@@ -27,7 +27,7 @@ namespace Magellan.Timeseries.AttributesDecode
         
         public string BuildSeriesName(Timeseries timeseries, MnemonicPreference mnemonicPreference, bool withAdditionalTuning)
         {
-            string SeriesName = WhichMnemonicShouldBeUsed(timeseries, mnemonicPreference) == MnemonicPreference.DRI ? GetSeriesName(timeseries, timeseries.metadata.identifier.dri.mnemonic, withAdditionalTuning) : GetSeriesName(timeseries, timeseries.metadata.identifier.wefa.mnemonic, withAdditionalTuning);
+            string SeriesName = WhichMnemonicShouldBeUsed(timeseries, mnemonicPreference) == MnemonicPreference.DRI ? GetSeriesName(timeseries, timeseries.metadata.identifier.dri?.mnemonic, withAdditionalTuning) : GetSeriesName(timeseries, timeseries.metadata.identifier.wefa?.mnemonic, withAdditionalTuning);
             if (SeriesName.IsBlank())
             {
                 SeriesName = timeseries.metadata.identifier.ToStringGII();
