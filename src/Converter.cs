@@ -1,8 +1,8 @@
 using System;
 using Magellan.Proxy;
-using LANBEFEN.Persistence.Navigation;
+using DRIWEFA.Persistence.Navigation;
 using Classifications = Models.Classification.ClassificationName;
-using NavigationClassifications = LANBEFEN.Persistence.Navigation.Navigation.ClassificationName;
+using NavigationClassifications = DRIWEFA.Persistence.Navigation.Navigation.ClassificationName;
 using Models;
 
 namespace Magellan

@@ -1,6 +1,6 @@
 using System.Diagnostics.CodeAnalysis;
-using GARRALIN.DataInsight.Database.Edx.Configuration;
-using GARRALIN.DataInsight.Database.Edx.Contracts;
+using IHS.DataInsight.Database.Edx.Configuration;
+using IHS.DataInsight.Database.Edx.Contracts;
 using Magellan.Timeseries.AttributesDecode;
 using Magellan.Dictionaries;
 using Magellan.Proxy;
@@ -46,7 +46,7 @@ namespace Magellan
             _container.RegisterType<IGraphPreviewSettings, GraphPreviewSettings>();
             _container.RegisterType<IGraphPreviewHelper, GraphPreviewHelper>();
             _container.RegisterType<IEdxInteractionCallServiceResolver, DefaultEdxInteractionCallServiceResolver>();
-            _container.RegisterType<IServiceGARRALINDatabaseEdx, EdxInteractionServiceProxy>();
+            _container.RegisterType<IServiceIHSDatabaseEdx, EdxInteractionServiceProxy>();
          
             _container.RegisterType<ITimeSeriesToEViewsConverter, TimeSeriesToEViewsConverter>();
             _container.RegisterType<ITimeSeriesToEViewsExporter, TimeSeriesToEViewsExporter>();

@@ -1,4 +1,4 @@
-// Stand-in for the DRI-WEFA client library (LANBEFEN.*, DI.Classes): the navigation, search and timeseries
+// Stand-in for the DRI-WEFA client library (DRIWEFA.*, DI.Classes): the navigation, search and timeseries
 // types that the Magellan module reads and writes. Its connection to the server is in MagellanServer.cs.
 using System;
 using System.Collections;
@@ -7,11 +7,11 @@ using System.IO;
 using System.IO.Compression;
 using System.Linq;
 using System.Runtime.Serialization.Formatters.Binary;
-using LANBEFEN.BaseClasses.DIClient;
-using LANBEFEN.Persistence.Navigation;
-using LANBEFEN.Persistence.Search;
+using DRIWEFA.BaseClasses.DIClient;
+using DRIWEFA.Persistence.Navigation;
+using DRIWEFA.Persistence.Search;
 
-namespace LANBEFEN.Persistence.Navigation
+namespace DRIWEFA.Persistence.Navigation
 {
     public class Navigation
     {
@@ -167,7 +167,7 @@ namespace LANBEFEN.Persistence.Navigation
     }
 }
 
-namespace LANBEFEN.Persistence.Search
+namespace DRIWEFA.Persistence.Search
 {
     public class Search
     {
@@ -207,11 +207,11 @@ namespace LANBEFEN.Persistence.Search
     {
         public bool incomplete;
         public string message;
-        public LANBEFEN.Timeseries.TimeseriesCollection series = new LANBEFEN.Timeseries.TimeseriesCollection();
+        public DRIWEFA.Timeseries.TimeseriesCollection series = new DRIWEFA.Timeseries.TimeseriesCollection();
     }
 }
 
-namespace LANBEFEN.BaseClasses.Searching
+namespace DRIWEFA.BaseClasses.Searching
 {
     public class SearchWithinResults
     {
@@ -226,7 +226,7 @@ namespace LANBEFEN.BaseClasses.Searching
     }
 }
 
-namespace LANBEFEN.Timeseries
+namespace DRIWEFA.Timeseries
 {
     public class Timeseries
     {
@@ -292,7 +292,7 @@ namespace LANBEFEN.Timeseries
     }
 }
 
-namespace LANBEFEN.Timeseries.Utility
+namespace DRIWEFA.Timeseries.Utility
 {
     public static class Frequency
     {
@@ -318,7 +318,7 @@ namespace LANBEFEN.Timeseries.Utility
     }
 }
 
-namespace LANBEFEN.Application
+namespace DRIWEFA.Application
 {
     public class UserProfile
     {
@@ -344,7 +344,7 @@ namespace LANBEFEN.Application
     }
 }
 
-namespace LANBEFEN.BaseClasses
+namespace DRIWEFA.BaseClasses
 {
     public class IntStringPair
     {
@@ -368,7 +368,7 @@ namespace LANBEFEN.BaseClasses
     }
 }
 
-namespace LANBEFEN.BaseClasses.DIClient
+namespace DRIWEFA.BaseClasses.DIClient
 {
     /// <summary>A body as it travels to and from the server and the cache: serialized and compressed.</summary>
     public class XmlSerializable
@@ -402,7 +402,7 @@ namespace LANBEFEN.BaseClasses.DIClient
     }
 }
 
-namespace LANBEFEN.Persistence
+namespace DRIWEFA.Persistence
 {
     public static class StringExtensions
     {
@@ -412,7 +412,7 @@ namespace LANBEFEN.Persistence
     }
 }
 
-namespace LANBEFEN.Exceptions
+namespace DRIWEFA.Exceptions
 {
     public class SessionException : Exception
     {

@@ -1,11 +1,11 @@
-// Stand-in for EViews' EDX service (GARRALIN.DataInsight.Database.Edx.*): the contracts that the module fills, and a
+// Stand-in for EViews' EDX service (IHS.DataInsight.Database.Edx.*): the contracts that the module fills, and a
 // plain EViews database that keeps the series loaded into it and prints them when it is shown.
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using GARRALIN.DataInsight.Database.Edx.Shared;
+using IHS.DataInsight.Database.Edx.Shared;
 
-namespace GARRALIN.DataInsight.Database.Edx.Contracts
+namespace IHS.DataInsight.Database.Edx.Contracts
 {
     public enum MnemonicPreference { DRI, WEFA }
 
@@ -27,13 +27,13 @@ namespace GARRALIN.DataInsight.Database.Edx.Contracts
         public Dictionary<string, object> Attributes { get; } = new Dictionary<string, object>();
     }
 
-    public interface IServiceGARRALINDatabaseEdx
+    public interface IServiceIHSDatabaseEdx
     {
         ImportToEViewsResult LoadSeries(IList<EViewsTimeSeriesDTO> series);
         void ShowDatabase();
     }
 
-    public class EdxInteractionServiceProxy : IServiceGARRALINDatabaseEdx
+    public class EdxInteractionServiceProxy : IServiceIHSDatabaseEdx
     {
         private readonly List<EViewsTimeSeriesDTO> _database = new List<EViewsTimeSeriesDTO>();
 
@@ -57,7 +57,7 @@ namespace GARRALIN.DataInsight.Database.Edx.Contracts
     }
 }
 
-namespace GARRALIN.DataInsight.Database.Edx.Configuration
+namespace IHS.DataInsight.Database.Edx.Configuration
 {
     public interface IEdxInteractionCallServiceResolver
     {
@@ -68,7 +68,7 @@ namespace GARRALIN.DataInsight.Database.Edx.Configuration
     }
 }
 
-namespace GARRALIN.DataInsight.Database.Edx.Shared
+namespace IHS.DataInsight.Database.Edx.Shared
 {
     public class ImportToEViewsResult
     {

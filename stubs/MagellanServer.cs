@@ -7,22 +7,22 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using DI.Classes;
-using LANBEFEN.Application;
-using LANBEFEN.BaseClasses.Searching;
-using LANBEFEN.Exceptions;
-using LANBEFEN.Persistence.Navigation;
-using LANBEFEN.Persistence.Search;
-using LANBEFEN.Timeseries;
-using LANBEFEN.Timeseries.Utility;
-using ClassificationName = LANBEFEN.Persistence.Navigation.Navigation.ClassificationName;
-using Codes = LANBEFEN.Application.UserProfile.SeriesAttributesCodes;
+using DRIWEFA.Application;
+using DRIWEFA.BaseClasses.Searching;
+using DRIWEFA.Exceptions;
+using DRIWEFA.Persistence.Navigation;
+using DRIWEFA.Persistence.Search;
+using DRIWEFA.Timeseries;
+using DRIWEFA.Timeseries.Utility;
+using ClassificationName = DRIWEFA.Persistence.Navigation.Navigation.ClassificationName;
+using Codes = DRIWEFA.Application.UserProfile.SeriesAttributesCodes;
 
-namespace LANBEFEN.BaseClasses.DIClient
+namespace DRIWEFA.BaseClasses.DIClient
 {
     public class DIConnection
     {
         private readonly DIDesktopGlobalsData _settings = new DIDesktopGlobalsData();
-        private readonly LANBEFEN.Application.Dictionaries _dictionaries = new LANBEFEN.Application.Dictionaries();
+        private readonly DRIWEFA.Application.Dictionaries _dictionaries = new DRIWEFA.Application.Dictionaries();
         private readonly Classifications _classifications = new Classifications();
         private readonly Dictionary<string, string> _parents = new Dictionary<string, string>();
         private readonly List<Record> _series = new List<Record>();
@@ -114,7 +114,7 @@ namespace LANBEFEN.BaseClasses.DIClient
             return result;
         }
 
-        public LANBEFEN.Application.Dictionaries GetDictionaries()
+        public DRIWEFA.Application.Dictionaries GetDictionaries()
         {
             Check();
             return _dictionaries;
@@ -253,9 +253,9 @@ namespace LANBEFEN.BaseClasses.DIClient
             }
         }
 
-        private static LANBEFEN.Timeseries.Timeseries ToTimeseries(Record record, IEnumerable<int> fields)
+        private static DRIWEFA.Timeseries.Timeseries ToTimeseries(Record record, IEnumerable<int> fields)
         {
-            var timeseries = new LANBEFEN.Timeseries.Timeseries();
+            var timeseries = new DRIWEFA.Timeseries.Timeseries();
             timeseries.metadata.identifier = new TimeseriesIdentifier
             {
                 id = record.Id,

@@ -4,7 +4,7 @@ using System.IO;
 using System.Linq;
 using System.Threading;
 using Browser.Infrastructure;
-using LANBEFEN.Timeseries.Utility;
+using DRIWEFA.Timeseries.Utility;
 using Magellan.EViews;
 using Magellan.Graph;
 using Microsoft.Practices.Prism.Events;

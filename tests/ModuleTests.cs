@@ -1,6 +1,6 @@
 using System.Linq;
 using Browser.Infrastructure;
-using LANBEFEN.Exceptions;
+using DRIWEFA.Exceptions;
 using Magellan.EViews;
 using Magellan.Proxy;
 using Models.Classification;

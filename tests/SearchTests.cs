@@ -2,7 +2,7 @@ using System;
 using System.Collections;
 using System.Linq;
 using Browser.Infrastructure;
-using GARRALIN.DataInsight.Database.Edx.Contracts;
+using IHS.DataInsight.Database.Edx.Contracts;
 using Models.Classification;
 using Models.Profile;
 using Unity;

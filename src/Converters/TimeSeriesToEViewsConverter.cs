@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using GARRALIN.DataInsight.Database.Edx.Contracts;
+using IHS.DataInsight.Database.Edx.Contracts;
 using Models.Timeseries;
 
 namespace Magellan.EViews

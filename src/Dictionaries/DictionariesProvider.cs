@@ -1,10 +1,10 @@
 using System;
 using System.Collections;
 using System.Linq;
-using LANBEFEN.Application;
-using static LANBEFEN.Application.UserProfile;
-using LANBEFEN.BaseClasses;
-using LANBEFEN.Persistence.Navigation;
+using DRIWEFA.Application;
+using static DRIWEFA.Application.UserProfile;
+using DRIWEFA.BaseClasses;
+using DRIWEFA.Persistence.Navigation;
 using log4net;
 using Magellan.Cache;
 using Magellan.MagellanSession;
@@ -22,7 +22,7 @@ namespace Magellan.Dictionaries
         private readonly IMagellanProxy _proxy;
 
         private Classifications _navTrees;
-        private LANBEFEN.Application.Dictionaries _attrDictionaries;
+        private DRIWEFA.Application.Dictionaries _attrDictionaries;
         private Hashtable _boolDictionary;
         private System.Collections.Generic.IList<IntStringPair> _seasAdjDictionary;            
 

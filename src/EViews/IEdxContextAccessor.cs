@@ -1,4 +1,4 @@
-using GARRALIN.DataInsight.Database.Edx.Contracts;
+using IHS.DataInsight.Database.Edx.Contracts;
 namespace Magellan.EViews {
 
 	public interface IEdxContextAccessor {

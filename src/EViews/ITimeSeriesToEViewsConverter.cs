@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using GARRALIN.DataInsight.Database.Edx.Contracts;
+using IHS.DataInsight.Database.Edx.Contracts;
 using Models.Timeseries;
 
 namespace Magellan.EViews {

@@ -1,5 +1,5 @@
-using LANBEFEN.Timeseries;
-using LANBEFEN.Timeseries.Utility;
+using DRIWEFA.Timeseries;
+using DRIWEFA.Timeseries.Utility;
 using Magellan.Proxy;
 using log4net;
 using Models.Timeseries;
@@ -130,8 +130,8 @@ namespace Magellan.Graph
 				
 					if (!s.HasValuesDownloaded)
 					{	
-						LANBEFEN.Persistence.Search.SearchFields f =
-							new LANBEFEN.Persistence.Search.SearchFields();
+						DRIWEFA.Persistence.Search.SearchFields f =
+							new DRIWEFA.Persistence.Search.SearchFields();
 						
 						f.addField(33);
 		
@@ -144,13 +144,13 @@ namespace Magellan.Graph
 						};
 										
 						TimeseriesCollection tsc = new TimeseriesCollection();
-						LANBEFEN.Timeseries.Timeseries ts1 = new LANBEFEN.Timeseries.Timeseries();
+						DRIWEFA.Timeseries.Timeseries ts1 = new DRIWEFA.Timeseries.Timeseries();
 						ts1.metadata.identifier = new TimeseriesIdentifier() { id = s.SeriesId };
 
 						tsc.add(ts1);
 						
 						TimeseriesCollection tscNew = _proxy.LoadTimeseries(tsc, opts);
-						LANBEFEN.Timeseries.Timeseries tsNew = tscNew.getSeriesById(s.SeriesId);
+						DRIWEFA.Timeseries.Timeseries tsNew = tscNew.getSeriesById(s.SeriesId);
 
 						if (tsNew != null)
 						{

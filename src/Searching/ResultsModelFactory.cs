@@ -1,7 +1,7 @@
 using System.Collections.ObjectModel;
-using LANBEFEN.Persistence.Search;
+using DRIWEFA.Persistence.Search;
 using Magellan.Timeseries;
-using LANBEFEN.Timeseries;
+using DRIWEFA.Timeseries;
 using Models;
 using Unity;
 using Models.Timeseries;

@@ -4,7 +4,7 @@ using Magellan.Timeseries.AttributesDecode;
 using Models.Profile;
 using Models.Timeseries;
 using Unity;
-using SeriesAttributesCodes = LANBEFEN.Application.UserProfile.SeriesAttributesCodes;
+using SeriesAttributesCodes = DRIWEFA.Application.UserProfile.SeriesAttributesCodes;
 
 namespace Magellan.Timeseries
 {
@@ -33,11 +33,11 @@ namespace Magellan.Timeseries
 
         public ITimeseriesModel BuildFromObj(object timeseries)
         {
-            var series = timeseries as LANBEFEN.Timeseries.Timeseries;
+            var series = timeseries as DRIWEFA.Timeseries.Timeseries;
             return series == null ? null : Build(series);
         }
 
-        public ITimeseriesModel Build(LANBEFEN.Timeseries.Timeseries timeseries)
+        public ITimeseriesModel Build(DRIWEFA.Timeseries.Timeseries timeseries)
         {
             ITimeseriesModel model = _container.Resolve<ITimeseriesModel>();
 
@@ -61,7 +61,7 @@ namespace Magellan.Timeseries
 
         #region Protected methods
 
-        protected static string GetAttribute(LANBEFEN.Timeseries.Timeseries timeseries, SeriesAttributesCodes attributeId)
+        protected static string GetAttribute(DRIWEFA.Timeseries.Timeseries timeseries, SeriesAttributesCodes attributeId)
         {
             return (string)timeseries.metadata.attributes[(int)attributeId];
         }

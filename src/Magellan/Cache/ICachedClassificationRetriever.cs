@@ -1,4 +1,4 @@
-using LANBEFEN.Persistence.Navigation;
+using DRIWEFA.Persistence.Navigation;
 using Magellan.Proxy;
 
 

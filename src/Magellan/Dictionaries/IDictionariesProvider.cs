@@ -1,6 +1,6 @@
 using System.Collections;
-using LANBEFEN.Application;
-using LANBEFEN.Persistence.Navigation;
+using DRIWEFA.Application;
+using DRIWEFA.Persistence.Navigation;
 
 namespace Magellan.Dictionaries {
 

@@ -1,6 +1,6 @@
-using LANBEFEN.Application;
-using LANBEFEN.BaseClasses;
-using LANBEFEN.Persistence.Navigation;
+using DRIWEFA.Application;
+using DRIWEFA.BaseClasses;
+using DRIWEFA.Persistence.Navigation;
 using System.Collections;
 using System.Collections.Generic;
 

@@ -1,14 +1,14 @@
 using DI.Classes;
 
-using LANBEFEN.Application;
-using LANBEFEN.Persistence.Navigation;
-using LANBEFEN.Persistence.Search;
-using LANBEFEN.Timeseries;
+using DRIWEFA.Application;
+using DRIWEFA.Persistence.Navigation;
+using DRIWEFA.Persistence.Search;
+using DRIWEFA.Timeseries;
 
-using LANBEFEN.Timeseries.Utility;
-using LANBEFEN.BaseClasses;
-using LANBEFEN.BaseClasses.DIClient;
-using LANBEFEN.BaseClasses.Searching;
+using DRIWEFA.Timeseries.Utility;
+using DRIWEFA.BaseClasses;
+using DRIWEFA.BaseClasses.DIClient;
+using DRIWEFA.BaseClasses.Searching;
 
 namespace Magellan.Proxy
 {
@@ -19,7 +19,7 @@ namespace Magellan.Proxy
 
 		BinaryFileResponse GetClassificationInfoBinary(ulong ClassificationId);
 		Navigation GetClassificationsInfo(Navigation navigation);
-		LANBEFEN.Application.Dictionaries GetDictionaries();
+		DRIWEFA.Application.Dictionaries GetDictionaries();
 		DIDesktopGlobalsData GetSystemSettings();
 		string[] GetVisibleNodes(Navigation nav, ulong target);
 		TimeseriesCollection LoadTimeseries(TimeseriesCollection tsc, TimeseriesOptions tso);

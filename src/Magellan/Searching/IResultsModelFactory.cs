@@ -1,4 +1,4 @@
-using LANBEFEN.Persistence.Search;
+using DRIWEFA.Persistence.Search;
 using Models;
 
 namespace Magellan.Searching

@@ -5,6 +5,6 @@ namespace Magellan.Timeseries
 	public interface ITimeseriesModelFactory
 	{
 		ITimeseriesModel BuildFromObj(object timeseries);
-		ITimeseriesModel Build(LANBEFEN.Timeseries.Timeseries timeseries);
+		ITimeseriesModel Build(DRIWEFA.Timeseries.Timeseries timeseries);
 	}
 }

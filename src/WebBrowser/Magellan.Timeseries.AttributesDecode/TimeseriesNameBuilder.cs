@@ -1,11 +1,11 @@
 namespace Magellan.Timeseries.AttributesDecode
 {
     using System;
-    using LANBEFEN.Exceptions;
-    using LANBEFEN.Persistence;
-    using LANBEFEN.Persistence.Navigation;
-    using LANBEFEN.Timeseries;
-    using GARRALIN.DataInsight.Database.Edx.Contracts;
+    using DRIWEFA.Exceptions;
+    using DRIWEFA.Persistence;
+    using DRIWEFA.Persistence.Navigation;
+    using DRIWEFA.Timeseries;
+    using IHS.DataInsight.Database.Edx.Contracts;
     using Magellan.Dictionaries;
     using Magellan.MagellanSession;
     using Unity;

@@ -1,11 +1,11 @@
-using GARRALIN.DataInsight.Database.Edx.Contracts;
-using LANBEFEN.Timeseries;
+using IHS.DataInsight.Database.Edx.Contracts;
+using DRIWEFA.Timeseries;
 
 namespace Magellan.Timeseries.AttributesDecode
 {
 
 	public interface ITimeseriesNameBuilder {
 
-		string BuildSeriesName(LANBEFEN.Timeseries.Timeseries timeseries, MnemonicPreference mnemonicPreference, bool withAdditionalTuning);
+		string BuildSeriesName(DRIWEFA.Timeseries.Timeseries timeseries, MnemonicPreference mnemonicPreference, bool withAdditionalTuning);
 	}
 }

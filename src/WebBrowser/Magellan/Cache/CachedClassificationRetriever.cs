@@ -4,9 +4,9 @@ namespace Magellan.Cache
     using System.IO;
     using System.Linq;
     using DI.Classes;
-    using LANBEFEN.BaseClasses.DIClient;
-    using LANBEFEN.Persistence.Navigation;
-    using GARRALIN.DataInsight.Database.Edx.Configuration;
+    using DRIWEFA.BaseClasses.DIClient;
+    using DRIWEFA.Persistence.Navigation;
+    using IHS.DataInsight.Database.Edx.Configuration;
     using log4net;
     using Magellan.Helpers;
     using Magellan.Proxy;

@@ -4,7 +4,7 @@ namespace Magellan
     using System.Collections.ObjectModel;
     using System.Linq;
     using Browser.Infrastructure;
-    using LANBEFEN.Persistence.Navigation;
+    using DRIWEFA.Persistence.Navigation;
     using Magellan.Cache;
     using Magellan.Proxy;
     using Magellan.Sorting;

@@ -2,8 +2,8 @@ namespace Magellan.MagellanSession
 {
     using System.Collections;
     using System.Collections.Generic;
-    using static LANBEFEN.Application.UserProfile;
-    using LANBEFEN.BaseClasses;
+    using static DRIWEFA.Application.UserProfile;
+    using DRIWEFA.BaseClasses;
     using Magellan.Proxy;
 
     /// <summary>

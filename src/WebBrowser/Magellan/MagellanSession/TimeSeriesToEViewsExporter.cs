@@ -2,18 +2,18 @@ namespace Magellan.EViews
 {
     using System.Collections.Generic;
     using Browser.Infrastructure;
-    using GARRALIN.DataInsight.Database.Edx.Contracts;
-    using GARRALIN.DataInsight.Database.Edx.Shared;
+    using IHS.DataInsight.Database.Edx.Contracts;
+    using IHS.DataInsight.Database.Edx.Shared;
     using Microsoft.Practices.Prism.Events;
     using Models.Timeseries;
 
     public class TimeSeriesToEViewsExporter : ITimeSeriesToEViewsExporter
     {
-        private readonly IServiceGARRALINDatabaseEdx _service;
+        private readonly IServiceIHSDatabaseEdx _service;
         private readonly ITimeSeriesToEViewsConverter _converter;
         private readonly IEventAggregator _eventAggregator;
 
-        public TimeSeriesToEViewsExporter(IServiceGARRALINDatabaseEdx service, ITimeSeriesToEViewsConverter converter, IEventAggregator eventAggregator)
+        public TimeSeriesToEViewsExporter(IServiceIHSDatabaseEdx service, ITimeSeriesToEViewsConverter converter, IEventAggregator eventAggregator)
         {
             _service = service;
             _converter = converter;

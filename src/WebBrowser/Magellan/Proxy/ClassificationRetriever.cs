@@ -1,6 +1,6 @@
 namespace Magellan.Proxy
 {
-    using LANBEFEN.Persistence.Navigation;
+    using DRIWEFA.Persistence.Navigation;
 
     public class ClassificationRetriever : IClassificationRetriever
     {

@@ -1,12 +1,12 @@
 namespace Magellan.Proxy
 {
     using DI.Classes;
-    using LANBEFEN.BaseClasses;
-    using LANBEFEN.BaseClasses.DIClient;
-    using LANBEFEN.BaseClasses.Searching;
-    using LANBEFEN.Persistence.Navigation;
-    using LANBEFEN.Persistence.Search;
-    using LANBEFEN.Timeseries;
+    using DRIWEFA.BaseClasses;
+    using DRIWEFA.BaseClasses.DIClient;
+    using DRIWEFA.BaseClasses.Searching;
+    using DRIWEFA.Persistence.Navigation;
+    using DRIWEFA.Persistence.Search;
+    using DRIWEFA.Timeseries;
 
     /// <summary>
     ///   The module's session with the Magellan server, held by the client library's connection
@@ -35,7 +35,7 @@ namespace Magellan.Proxy
             return _connection.GetClassificationsInfo(navigation);
         }
 
-        public LANBEFEN.Application.Dictionaries GetDictionaries()
+        public DRIWEFA.Application.Dictionaries GetDictionaries()
         {
             return _connection.GetDictionaries();
         }

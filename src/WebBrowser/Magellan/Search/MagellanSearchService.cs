@@ -5,9 +5,9 @@ namespace Magellan
     using System.Collections.Generic;
     using System.Linq;
     using Browser.Infrastructure;
-    using LANBEFEN.BaseClasses.Searching;
-    using LANBEFEN.Persistence.Navigation;
-    using LANBEFEN.Persistence.Search;
+    using DRIWEFA.BaseClasses.Searching;
+    using DRIWEFA.Persistence.Navigation;
+    using DRIWEFA.Persistence.Search;
     using Magellan.Proxy;
     using Magellan.Searching;
     using Models;
@@ -31,35 +31,35 @@ namespace Magellan
             _resultsModelFactory = resultsModelFactory;
         }
 
-        private static IEnumerable<LANBEFEN.Application.UserProfile.SeriesAttributesCodes> GetAttributesForColumns()
+        private static IEnumerable<DRIWEFA.Application.UserProfile.SeriesAttributesCodes> GetAttributesForColumns()
         {
-            List<LANBEFEN.Application.UserProfile.SeriesAttributesCodes> result = new List<LANBEFEN.Application.UserProfile.SeriesAttributesCodes>()
+            List<DRIWEFA.Application.UserProfile.SeriesAttributesCodes> result = new List<DRIWEFA.Application.UserProfile.SeriesAttributesCodes>()
 {
-    LANBEFEN.Application.UserProfile.SeriesAttributesCodes.FirstDate,
-    LANBEFEN.Application.UserProfile.SeriesAttributesCodes.LastDate,
-    LANBEFEN.Application.UserProfile.SeriesAttributesCodes.DotFrequency,
-    LANBEFEN.Application.UserProfile.SeriesAttributesCodes.TypeName,
-    LANBEFEN.Application.UserProfile.SeriesAttributesCodes.Source,
-    LANBEFEN.Application.UserProfile.SeriesAttributesCodes.ProviderMnemonic,
-    LANBEFEN.Application.UserProfile.SeriesAttributesCodes.LabelAlias,
-    LANBEFEN.Application.UserProfile.SeriesAttributesCodes.ProviderName,
-    LANBEFEN.Application.UserProfile.SeriesAttributesCodes.SeriesType,
-    LANBEFEN.Application.UserProfile.SeriesAttributesCodes.IndicatorName,
-    LANBEFEN.Application.UserProfile.SeriesAttributesCodes.Units,
-    LANBEFEN.Application.UserProfile.SeriesAttributesCodes.Caveat,
-    LANBEFEN.Application.UserProfile.SeriesAttributesCodes.TimeCovered,
-    LANBEFEN.Application.UserProfile.SeriesAttributesCodes.Frequency,
-    LANBEFEN.Application.UserProfile.SeriesAttributesCodes.PublicationFrequency,
-    LANBEFEN.Application.UserProfile.SeriesAttributesCodes.OriginalSource,
-    LANBEFEN.Application.UserProfile.SeriesAttributesCodes.OriginalSourceUpdateFrequency,
-    LANBEFEN.Application.UserProfile.SeriesAttributesCodes.Magnitude,
-    LANBEFEN.Application.UserProfile.SeriesAttributesCodes.GII,
-    LANBEFEN.Application.UserProfile.SeriesAttributesCodes.LogicalKey,
-    LANBEFEN.Application.UserProfile.SeriesAttributesCodes.CountryISO,
-    LANBEFEN.Application.UserProfile.SeriesAttributesCodes.CrossReferences,
-    LANBEFEN.Application.UserProfile.SeriesAttributesCodes.DataTblType,
-    LANBEFEN.Application.UserProfile.SeriesAttributesCodes.ProviderID,
-    LANBEFEN.Application.UserProfile.SeriesAttributesCodes.TransformationCalc
+    DRIWEFA.Application.UserProfile.SeriesAttributesCodes.FirstDate,
+    DRIWEFA.Application.UserProfile.SeriesAttributesCodes.LastDate,
+    DRIWEFA.Application.UserProfile.SeriesAttributesCodes.DotFrequency,
+    DRIWEFA.Application.UserProfile.SeriesAttributesCodes.TypeName,
+    DRIWEFA.Application.UserProfile.SeriesAttributesCodes.Source,
+    DRIWEFA.Application.UserProfile.SeriesAttributesCodes.ProviderMnemonic,
+    DRIWEFA.Application.UserProfile.SeriesAttributesCodes.LabelAlias,
+    DRIWEFA.Application.UserProfile.SeriesAttributesCodes.ProviderName,
+    DRIWEFA.Application.UserProfile.SeriesAttributesCodes.SeriesType,
+    DRIWEFA.Application.UserProfile.SeriesAttributesCodes.IndicatorName,
+    DRIWEFA.Application.UserProfile.SeriesAttributesCodes.Units,
+    DRIWEFA.Application.UserProfile.SeriesAttributesCodes.Caveat,
+    DRIWEFA.Application.UserProfile.SeriesAttributesCodes.TimeCovered,
+    DRIWEFA.Application.UserProfile.SeriesAttributesCodes.Frequency,
+    DRIWEFA.Application.UserProfile.SeriesAttributesCodes.PublicationFrequency,
+    DRIWEFA.Application.UserProfile.SeriesAttributesCodes.OriginalSource,
+    DRIWEFA.Application.UserProfile.SeriesAttributesCodes.OriginalSourceUpdateFrequency,
+    DRIWEFA.Application.UserProfile.SeriesAttributesCodes.Magnitude,
+    DRIWEFA.Application.UserProfile.SeriesAttributesCodes.GII,
+    DRIWEFA.Application.UserProfile.SeriesAttributesCodes.LogicalKey,
+    DRIWEFA.Application.UserProfile.SeriesAttributesCodes.CountryISO,
+    DRIWEFA.Application.UserProfile.SeriesAttributesCodes.CrossReferences,
+    DRIWEFA.Application.UserProfile.SeriesAttributesCodes.DataTblType,
+    DRIWEFA.Application.UserProfile.SeriesAttributesCodes.ProviderID,
+    DRIWEFA.Application.UserProfile.SeriesAttributesCodes.TransformationCalc
 };
             return result;
         }

@@ -2,7 +2,7 @@ namespace Magellan.Sorting
 {
     using System;
     using System.Collections;
-    using LANBEFEN.Persistence.Navigation;
+    using DRIWEFA.Persistence.Navigation;
     using Magellan.Proxy;
 
 
