@@ -2,8 +2,8 @@ namespace Magellan.MagellanSession
 {
 	public enum SubscriptionType { Both, 
 		Dri, 
-		Unknown,
-		Belrobex }
+		Wefa,
+		Unknown }
 
 	public interface ISession
 	{
