@@ -24,7 +24,7 @@ namespace Magellan.Sorting
         // now for geography classification only
         private static void Sort(ClassificationTree classification)
         {
-            if ((Int32)classification.ID == 2)
+            if (classification.ID == (ulong)Navigation.ClassificationName.Geography)
             {
                 SortNode(classification.root);
             }
