@@ -113,8 +113,7 @@ namespace Magellan.Dictionaries
             }
 
 
-            var i = (INode)c.HDictionaryByDS2KCode[DS2KCode];
-            var node = (INode)i;
+            var node = (INode)c.HDictionaryByDS2KCode[DS2KCode];
             if (node != null)
             {
                 result = node.ID;

@@ -33,7 +33,7 @@ namespace Magellan
 
         private static IEnumerable<DRIWEFA.Application.UserProfile.SeriesAttributesCodes> GetAttributesForColumns()
         {
-            List<DRIWEFA.Application.UserProfile.SeriesAttributesCodes> result = new List<DRIWEFA.Application.UserProfile.SeriesAttributesCodes>()
+            return new List<DRIWEFA.Application.UserProfile.SeriesAttributesCodes>()
 {
     DRIWEFA.Application.UserProfile.SeriesAttributesCodes.FirstDate,
     DRIWEFA.Application.UserProfile.SeriesAttributesCodes.LastDate,
@@ -61,7 +61,6 @@ namespace Magellan
     DRIWEFA.Application.UserProfile.SeriesAttributesCodes.ProviderID,
     DRIWEFA.Application.UserProfile.SeriesAttributesCodes.TransformationCalc
 };
-            return result;
         }
 
         public IResultsModel Search(string keyword, Models.Classification.SelectionsModel selections)
